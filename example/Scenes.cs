@@ -111,6 +111,7 @@ public static class Scenes
 		Transform child = new GameObject(name).transform;
 		child.parent = parent;
 		child.localPosition = localPosition;
+		child.rotation = parent?.rotation ?? Quaternion.identity;
 		return child;
 	}
 
