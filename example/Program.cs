@@ -9,7 +9,7 @@ using UnityEngine;
 public static class Program
 {
 	const string Lines = "wait S | click X Y | key K | hold K | release K | axis Horizontal|Vertical V | tilt X | " +
-		"touch X Y | touch off | speed V [OBJ] | air on|off | enter NAME [OBJ] | hit NAME [OBJ] | place OBJ X Y Z";
+		"touch X Y | touch off | speed V [OBJ] | slip V [OBJ] | air on|off | enter NAME [OBJ] | hit NAME [OBJ] | place OBJ X Y Z";
 	static readonly Dictionary<Rigidbody, float> speeds = new Dictionary<Rigidbody, float>();
 	static readonly Dictionary<string, int> prefsSeen = new Dictionary<string, int>();
 
@@ -79,6 +79,10 @@ public static class Program
 					foreach (WheelCollider wheel in mover.GetComponentsInChildren(typeof(WheelCollider)))
 						wheel.rpm = N(1) / (2 * MathF.PI * wheel.radius) * 60;
 					break;
+				case "slip":
+					foreach (WheelCollider wheel in Obj(2).GetComponentsInChildren(typeof(WheelCollider)))
+						wheel.sidewaysSlip = N(1);
+					break;
 				case "air":
 					foreach (WheelCollider wheel in Obj(99).GetComponentsInChildren(typeof(WheelCollider)))
 						wheel.isGrounded = w[1] == "off";
@@ -134,6 +138,8 @@ public static class Program
 				sound.oneShots.Clear();
 			}
 		}
+		if (GameObject.Find("Main Camera") is GameObject camera)
+			Console.WriteLine($"  camera: turned {camera.transform.rotation.eulerAngles.y:0.#} degrees");
 		GameObject bike = GameObject.Find("Bike");
 		if (bike?.GetComponent<Player>() is Player player)
 			Console.WriteLine($"  display bike: gear {player.CurrentGear}, motorTorque {player.BackWheel.motorTorque:0.#}, steerAngle {player.FrontWheel.steerAngle:0.#}, drag {player.rigidbody.drag:0.###}");
@@ -149,10 +155,10 @@ public static class Program
 			else
 				Console.WriteLine($"  bike: crashed, controls off; the camera follows {GameObject.Find("mainCamera").GetComponent<SmoothFollow>().target.name}");
 			if (GameObject.Find("Rival1")?.GetComponent<BikePlay1>() is BikePlay1 r1)
-				Rival(r1, r1.WheelF, r1.brakeApply, BikePlay1.laps);
+				Rival(r1, r1.WheelF, r1.WheelR, r1.WFmesh, r1.brakeApply, BikePlay1.laps);
 			if (GameObject.Find("Rival2")?.GetComponent<BikePlay2>() is BikePlay2 r2)
-				Rival(r2, r2.WheelF, r2.brakeApply, BikePlay2.laps);
-			Console.WriteLine($"  race_mode {CoinAct.race_mode}, lap {Common.lap}, TimeLaps {Common.TimeLaps}, checkpoint {TriggerScript.checkpoint}");
+				Rival(r2, r2.WheelF, r2.WheelR, r2.WFmesh, r2.brakeApply, BikePlay2.laps);
+			Console.WriteLine($"  race_mode {CoinAct.race_mode}, lap {Common.lap}, TimeLaps {Common.TimeLaps}, checkpoint {TriggerScript.checkpoint}, slip marks {Engine.objects.Count(o => o.name == "Slip(Clone)")}");
 		}
 		foreach (var (key, value) in PlayerPrefs.stored.ToArray())
 			if (!prefsSeen.TryGetValue(key, out int seen) || seen != value)
@@ -162,6 +168,7 @@ public static class Program
 			}
 	}
 
-	static void Rival(Component rival, WheelCollider front, bool brakeApply, int laps) =>
-		Console.WriteLine($"  {rival.name} at {rival.transform.position}, steerAngle {front.steerAngle:0.#}, brakeApply {brakeApply}, laps {laps}");
+	static void Rival(Component rival, WheelCollider front, WheelCollider rear, Transform frontMesh, bool brakeApply, int laps) =>
+		Console.WriteLine($"  {rival.name} at {rival.transform.position}, front wheel at {frontMesh.position}, steerAngle {front.steerAngle:0.#}, " +
+			$"motorTorque {rear.motorTorque:0.#}, brakeTorque {rear.brakeTorque:0.#}, brakeApply {brakeApply}, laps {laps}");
 }

@@ -115,7 +115,7 @@ public static class Scenes
 		return child;
 	}
 
-	public static GameObject Part(GameObject root, string name) =>
+	static GameObject Part(GameObject root, string name) =>
 		Array.Find(root.GetComponentsInChildren(typeof(Transform)), t => t.name == name)?.gameObject;
 
 	// Hands a script the parts of its bike that share its fields' names, as the scene file does.

@@ -246,8 +246,7 @@ public class JobTests : Play
 		Assert.Equal(110, mesh.rotation.eulerAngles.y, 1);
 		Assert.NotEqual(before.x, mesh.rotation.eulerAngles.x);
 		Assert.Null(Find("Slip(Clone)"));
-		wheel.sidewaysSlip = 2.5f;
-		Engine.Frame();
+		Do("slip 2.5 Rival1");
 		Assert.NotNull(Find("Slip(Clone)"));
 	}
 

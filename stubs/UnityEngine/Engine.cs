@@ -11,7 +11,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { Android, IPhonePlayer, WP8Player }
+	public enum RuntimePlatform { Android, WP8Player }
 
 	public static class Time
 	{

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Space, Escape, W, A, S, D }
+	public enum KeyCode { Space, Escape, W, A, S, D }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Stationary, Ended, Canceled }
 
 	public struct Touch
 	{

@@ -2,9 +2,9 @@
 // the scripts and the host set; a ray hits only the ground plane y = 0.
 namespace UnityEngine
 {
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum RigidbodyInterpolation { None, Interpolate }
 
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
+	public enum CollisionDetectionMode { Discrete, ContinuousDynamic }
 
 	public class Rigidbody : Component
 	{
