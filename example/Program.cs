@@ -61,7 +61,10 @@ public static class Program
 				case "hold":
 				case "release":
 					KeyCode key = Enum.Parse<KeyCode>(w[1], true);
-					if (w[0] == "hold") Input.held.Add(key); else Input.held.Remove(key);
+					if (w[0] == "hold")
+						Input.held.Add(key);
+					else
+						Input.held.Remove(key);
 					break;
 				case "axis":
 					Input.axes[w[1]] = N(2);
