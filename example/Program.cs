@@ -87,7 +87,7 @@ public static class Program
 						wheel.sidewaysSlip = N(1);
 					break;
 				case "air":
-					foreach (WheelCollider wheel in Obj(99).GetComponentsInChildren(typeof(WheelCollider)))
+					foreach (WheelCollider wheel in GameObject.Find("Bike").GetComponentsInChildren(typeof(WheelCollider)))
 						wheel.isGrounded = w[1] == "off";
 					break;
 				case "enter":

@@ -118,7 +118,7 @@ namespace UnityEngine
 			return found?.Invoke(c, args);
 		}
 
-		static bool Active(Component c) => !c.destroyed && c.gameObject.active && objects.Contains(c.gameObject);
+		static bool Active(Component c) => !c.destroyed && c.gameObject.active;
 
 		static List<Component> Live() => objects.ToArray().SelectMany(o => o.components).ToList();
 
