@@ -25,7 +25,7 @@ public class Player : MonoBehaviour {
 	public virtual void  Update (){
 		CurSpeed = rigidbody.velocity.magnitude*3;
 		rigidbody.drag = rigidbody.velocity.magnitude/250;
-		EngineRPM = BackWheel.rpm/2 * GearRatio[CurrentGear];
+		EngineRPM = BackWheel.rpm * GearRatio[CurrentGear];
 		
 		ShiftGears();
 		
@@ -34,7 +34,7 @@ public class Player : MonoBehaviour {
 		
 		
 		float rota = transform.rotation.eulerAngles.z;
-		float he =  Mathf.LerpAngle(rota, -BackWheel.steerAngle*2, 5*Time.deltaTime);
+		float he =  Mathf.LerpAngle(rota, -FrontWheel.steerAngle*2, 5*Time.deltaTime);
 		Quaternion q = transform.rotation;
 		Vector3 euler = q.eulerAngles;
 		euler.z  = he;

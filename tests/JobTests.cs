@@ -269,9 +269,13 @@ public class JobTests : Play
 		Do("axis Vertical 1", "speed 60", "wait 0.04");
 		Assert.Equal(3, player.CurrentGear);
 		Assert.Equal(380 / 1.5f, player.BackWheel.motorTorque, 2);
-		Assert.Equal(1 + player.BackWheel.rpm / 2 * 1.5f / 3000, player.audio.pitch, 3);
+		Assert.Equal(1 + player.BackWheel.rpm * 1.5f / 3000, player.audio.pitch, 3);
 		Assert.Equal(60 / 250f, player.rigidbody.drag, 3);
 		Do("speed 10", "wait 0.04");
 		Assert.Equal(0, player.CurrentGear);
+		Do("speed 40", "wait 0.04");
+		Assert.Equal(2, player.CurrentGear);
+		Do("speed 10", "axis Horizontal 1", "wait 1");
+		Assert.InRange(player.transform.rotation.eulerAngles.z, 330, 350);
 	}
 }
