@@ -145,7 +145,7 @@ public static class Program
 			Console.WriteLine($"  camera: turned {camera.transform.rotation.eulerAngles.y:0.#} degrees");
 		GameObject bike = GameObject.Find("Bike");
 		if (bike?.GetComponent<Player>() is Player player)
-			Console.WriteLine($"  display bike: gear {player.CurrentGear}, motorTorque {player.BackWheel.motorTorque:0.#}, steerAngle {player.FrontWheel.steerAngle:0.#}, drag {player.rigidbody.drag:0.###}");
+			Console.WriteLine($"  display bike: gear {player.CurrentGear}, motorTorque {player.BackWheel.motorTorque:0.#}, steerAngle {player.FrontWheel.steerAngle:0.#}, lean {player.transform.rotation.eulerAngles.z:0.#}, drag {player.rigidbody.drag:0.###}");
 		if (GameObject.Find("HUD") != null)
 		{
 			if (bike?.GetComponent<MotoBike_01>() is MotoBike_01 moto)
