@@ -4,13 +4,10 @@ using UnityEngine;
 [Serializable]
 public class MainSceenScript : MonoBehaviour
 {
-	[NonSerialized]
 	public static bool world;
 
-	[NonSerialized]
 	public static bool level;
 
-	[NonSerialized]
 	public static bool raceMode;
 
 	public bool soundBool;
@@ -63,7 +60,6 @@ public class MainSceenScript : MonoBehaviour
 
 	public Texture2D Title;
 
-	[NonSerialized]
 	public static bool mainSceen = true;
 
 	public int levelNo;
@@ -179,21 +175,21 @@ public class MainSceenScript : MonoBehaviour
 		if (loadingBool)
 		{
 			// Anchored at 75% of the screen width and 90% of its height, sized 20% by 5%.
-			GUI.DrawTexture(new Rect((float)Screen.width - (float)Screen.width * 0.25f, (float)Screen.height * 0.9f, (float)Screen.width * 0.2f, (float)Screen.height * 0.05f), loading);
+			GUI.DrawTexture(new Rect(Screen.width - Screen.width * 0.25f, Screen.height * 0.9f, Screen.width * 0.2f, Screen.height * 0.05f), loading);
 		}
 		if (mainSceen)
 		{
 			// Title height is scaled by the screen width, not the height, which keeps the
 			// texture's aspect ratio fixed.
-			GUI.DrawTexture(new Rect(0.6f * (float)Screen.width - (float)Screen.width * 0.3f, (float)Screen.height * 0.015f, (float)Screen.width * 0.6f, (float)Screen.width * 0.15f), Title);
-			if (GUI.Button(new Rect(0f, 0.6f * (float)Screen.height - (float)Screen.height * 0.05f, (float)Screen.width * 0.3f, (float)Screen.height * 0.15f), string.Empty, play))
+			GUI.DrawTexture(new Rect(0.6f * Screen.width - Screen.width * 0.3f, Screen.height * 0.015f, Screen.width * 0.6f, Screen.width * 0.15f), Title);
+			if (GUI.Button(new Rect(0f, 0.6f * Screen.height - Screen.height * 0.05f, Screen.width * 0.3f, Screen.height * 0.15f), string.Empty, play))
 			{
 				world = false;
 				level = false;
 				mainSceen = false;
 				raceMode = true;
 			}
-			if (GUI.Button(new Rect(0f, 0.9f * (float)Screen.height - (float)Screen.height * 0.05f, (float)Screen.width * 0.2f, (float)Screen.height * 0.15f), string.Empty, sound))
+			if (GUI.Button(new Rect(0f, 0.9f * Screen.height - Screen.height * 0.05f, Screen.width * 0.2f, Screen.height * 0.15f), string.Empty, sound))
 			{
 				if (soundBool)
 				{
@@ -213,8 +209,8 @@ public class MainSceenScript : MonoBehaviour
 		}
 		if (raceMode)
 		{
-			GUI.Box(new Rect(0.5f * (float)Screen.width - (float)Screen.width * 0.3f, 0.4f * (float)Screen.height - (float)Screen.height * 0.4f, (float)Screen.width * 0.6f, (float)Screen.height * 0.2f), string.Empty, RaceMenu);
-			if (GUI.Button(new Rect((float)Screen.width * 0.75f - (float)Screen.width * 0.73f, 0.65f * (float)Screen.height - (float)Screen.height * 0.125f, (float)Screen.width * 0.25f, (float)Screen.height * 0.2f), string.Empty, knockout))
+			GUI.Box(new Rect(0.5f * Screen.width - Screen.width * 0.3f, 0.4f * Screen.height - Screen.height * 0.4f, Screen.width * 0.6f, Screen.height * 0.2f), string.Empty, RaceMenu);
+			if (GUI.Button(new Rect(Screen.width * 0.75f - Screen.width * 0.73f, 0.65f * Screen.height - Screen.height * 0.125f, Screen.width * 0.25f, Screen.height * 0.2f), string.Empty, knockout))
 			{
 				// "Knockout" stores the race mode: 1 knockout, 0 single race, 2 time trial.
 				// Knockout goes straight to track 1 and skips the world and level pickers.
@@ -226,7 +222,7 @@ public class MainSceenScript : MonoBehaviour
 				loadingBool = true;
 			}
 			
-			if (GUI.Button(new Rect((float)Screen.width * 0.14f - (float)Screen.width * 0.125f, 0.4f * (float)Screen.height - (float)Screen.height * 0.125f, (float)Screen.width * 0.25f, (float)Screen.height * 0.2f), string.Empty, singleRace))
+			if (GUI.Button(new Rect(Screen.width * 0.14f - Screen.width * 0.125f, 0.4f * Screen.height - Screen.height * 0.125f, Screen.width * 0.25f, Screen.height * 0.2f), string.Empty, singleRace))
 			{
 				world = true;
 				level = false;
@@ -235,7 +231,7 @@ public class MainSceenScript : MonoBehaviour
 				PlayerPrefs.SetInt("KnockOutLevel", 0);
 				PlayerPrefs.SetInt("Knockout", 0);
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.145f - (float)Screen.width * 0.12f, 0.9f * (float)Screen.height - (float)Screen.height * 0.125f, (float)Screen.width * 0.25f, (float)Screen.height * 0.22f), string.Empty, beatTime))
+			if (GUI.Button(new Rect(Screen.width * 0.145f - Screen.width * 0.12f, 0.9f * Screen.height - Screen.height * 0.125f, Screen.width * 0.25f, Screen.height * 0.22f), string.Empty, beatTime))
 			{
 				world = true;
 				level = false;
@@ -247,8 +243,8 @@ public class MainSceenScript : MonoBehaviour
 		}
 		if (world)
 		{
-			GUI.Box(new Rect(0.55f * (float)Screen.width - (float)Screen.width * 0.3f, 0.4f * (float)Screen.height - (float)Screen.height * 0.4f, (float)Screen.width * 0.5f, (float)Screen.height * 0.2f), string.Empty, WorldMenu);
-			if (GUI.Button(new Rect((float)Screen.width * 0.17f - (float)Screen.width * 0.15f, 0.6f * (float)Screen.height - (float)Screen.height * 0.15f, (float)Screen.width * 0.3f, (float)Screen.height * 0.3f), string.Empty, world1))
+			GUI.Box(new Rect(0.55f * Screen.width - Screen.width * 0.3f, 0.4f * Screen.height - Screen.height * 0.4f, Screen.width * 0.5f, Screen.height * 0.2f), string.Empty, WorldMenu);
+			if (GUI.Button(new Rect(Screen.width * 0.17f - Screen.width * 0.15f, 0.6f * Screen.height - Screen.height * 0.15f, Screen.width * 0.3f, Screen.height * 0.3f), string.Empty, world1))
 			{
 				worldNo = 1;
 				// Only single race (0) opens the level picker; time trial loads the world's track
@@ -265,7 +261,7 @@ public class MainSceenScript : MonoBehaviour
 					loadingBool = true;
 				}
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.5f - (float)Screen.width * 0.15f, 0.6f * (float)Screen.height - (float)Screen.height * 0.15f, (float)Screen.width * 0.3f, (float)Screen.height * 0.3f), string.Empty, world2))
+			if (GUI.Button(new Rect(Screen.width * 0.5f - Screen.width * 0.15f, 0.6f * Screen.height - Screen.height * 0.15f, Screen.width * 0.3f, Screen.height * 0.3f), string.Empty, world2))
 			{
 				worldNo = 2;
 				if (PlayerPrefs.GetInt("Knockout") == 0)
@@ -279,7 +275,7 @@ public class MainSceenScript : MonoBehaviour
 					loadingBool = true;
 				}
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.83f - (float)Screen.width * 0.15f, 0.6f * (float)Screen.height - (float)Screen.height * 0.15f, (float)Screen.width * 0.3f, (float)Screen.height * 0.3f), string.Empty, world3))
+			if (GUI.Button(new Rect(Screen.width * 0.83f - Screen.width * 0.15f, 0.6f * Screen.height - Screen.height * 0.15f, Screen.width * 0.3f, Screen.height * 0.3f), string.Empty, world3))
 			{
 				worldNo = 3;
 				if (PlayerPrefs.GetInt("Knockout") == 0)
@@ -296,8 +292,8 @@ public class MainSceenScript : MonoBehaviour
 		}
 		if (level)
 		{
-			GUI.Box(new Rect(0.59f * (float)Screen.width - (float)Screen.width * 0.35f, 0.5f * (float)Screen.height - (float)Screen.height * 0.4f, (float)Screen.width * 0.5f, (float)Screen.height * 0.2f), string.Empty, levelMenu);
-			if (GUI.Button(new Rect((float)Screen.width * 0.17f - (float)Screen.width * 0.15f, 0.6f * (float)Screen.height - (float)Screen.height * 0.15f, (float)Screen.width * 0.3f, (float)Screen.height * 0.3f), string.Empty, level1))
+			GUI.Box(new Rect(0.59f * Screen.width - Screen.width * 0.35f, 0.5f * Screen.height - Screen.height * 0.4f, Screen.width * 0.5f, Screen.height * 0.2f), string.Empty, levelMenu);
+			if (GUI.Button(new Rect(Screen.width * 0.17f - Screen.width * 0.15f, 0.6f * Screen.height - Screen.height * 0.15f, Screen.width * 0.3f, Screen.height * 0.3f), string.Empty, level1))
 			{
 				levelNo = 1;
 				PlayerPrefs.SetInt("World", worldNo);
@@ -307,7 +303,7 @@ public class MainSceenScript : MonoBehaviour
 				Application.LoadLevel("Track" + worldNo + "Scene");
 				loadingBool = true;
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.5f - (float)Screen.width * 0.15f, 0.6f * (float)Screen.height - (float)Screen.height * 0.15f, (float)Screen.width * 0.3f, (float)Screen.height * 0.3f), string.Empty, level2))
+			if (GUI.Button(new Rect(Screen.width * 0.5f - Screen.width * 0.15f, 0.6f * Screen.height - Screen.height * 0.15f, Screen.width * 0.3f, Screen.height * 0.3f), string.Empty, level2))
 			{
 				levelNo = 2;
 				// Locked levels record levelNo but do nothing else.
@@ -319,7 +315,7 @@ public class MainSceenScript : MonoBehaviour
 					loadingBool = true;
 				}
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.78f - (float)Screen.width * 0.1f, 0.6f * (float)Screen.height - (float)Screen.height * 0.15f, (float)Screen.width * 0.3f, (float)Screen.height * 0.3f), string.Empty, level3))
+			if (GUI.Button(new Rect(Screen.width * 0.78f - Screen.width * 0.1f, 0.6f * Screen.height - Screen.height * 0.15f, Screen.width * 0.3f, Screen.height * 0.3f), string.Empty, level3))
 			{
 				levelNo = 3;
 				if (PlayerPrefs.GetInt("Level" + worldNo) > 2)
@@ -335,19 +331,15 @@ public class MainSceenScript : MonoBehaviour
 		{
 			// Screen.width / 3 is integer division, so the box can sit slightly off centre when
 			// the width is not a multiple of 3.
-			GUI.Box(new Rect(0.5f * (float)Screen.width - Screen.width / 3, 0.5f * (float)Screen.height - Screen.height / 3, (float)Screen.width / 1.5f, (float)Screen.height / 1.5f), string.Empty, OverMenu);
-			if (GUI.Button(new Rect((float)Screen.width * 0.35f - (float)Screen.width * 0.075f, (float)Screen.height * 0.55f, (float)Screen.width * 0.15f, (float)Screen.height * 0.09f), string.Empty, YesBtn))
+			GUI.Box(new Rect(0.5f * Screen.width - Screen.width / 3, 0.5f * Screen.height - Screen.height / 3, Screen.width / 1.5f, Screen.height / 1.5f), string.Empty, OverMenu);
+			if (GUI.Button(new Rect(Screen.width * 0.35f - Screen.width * 0.075f, Screen.height * 0.55f, Screen.width * 0.15f, Screen.height * 0.09f), string.Empty, YesBtn))
 			{
 				Application.Quit();
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.65f - (float)Screen.width * 0.075f, (float)Screen.height * 0.55f, (float)Screen.width * 0.15f, (float)Screen.height * 0.09f), string.Empty, NoBtn))
+			if (GUI.Button(new Rect(Screen.width * 0.65f - Screen.width * 0.075f, Screen.height * 0.55f, Screen.width * 0.15f, Screen.height * 0.09f), string.Empty, NoBtn))
 			{
 				QuitMenu = false;
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

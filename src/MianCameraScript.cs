@@ -11,29 +11,18 @@ public class MianCameraScript : MonoBehaviour
 		float y = transform.rotation.eulerAngles.y + 0.5f;
 		Quaternion rotation = transform.rotation;
 		Vector3 eulerAngles = rotation.eulerAngles;
-		float num;
-		eulerAngles.y = num = y;
-		Vector3 vector;
-		rotation.eulerAngles = vector = eulerAngles;
-		Quaternion quaternion;
-		transform.rotation = quaternion = rotation;
+		eulerAngles.y = y;
+		rotation.eulerAngles = eulerAngles;
+		transform.rotation = rotation;
 		// Unity returns eulerAngles.y within 0 to 360 and float sums rarely hit exactly 360, so
 		// this reset seldom runs; the rotation wraps by itself.
 		if (transform.rotation.eulerAngles.y == 360f)
 		{
-			int num2 = 0;
 			Quaternion rotation2 = transform.rotation;
 			Vector3 eulerAngles2 = rotation2.eulerAngles;
-			float num3;
-			eulerAngles2.y = num3 = num2;
-			Vector3 vector2;
-			rotation2.eulerAngles = vector2 = eulerAngles2;
-			Quaternion quaternion2;
-			transform.rotation = quaternion2 = rotation2;
+			eulerAngles2.y = 0;
+			rotation2.eulerAngles = eulerAngles2;
+			transform.rotation = rotation2;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }
