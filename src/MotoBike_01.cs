@@ -75,7 +75,7 @@ public class MotoBike_01 : MonoBehaviour {
 		Ragdoll.SetActive(false);
 		#endregion
 		
-		rigidbody.centerOfMass = new Vector3( CoM.localPosition.x, CoM.localPosition.y, CoM.localPosition.z);
+		rigidbody.centerOfMass = CoM.localPosition;
 		rigidbody.interpolation = RigidbodyInterpolation.Interpolate;
 		
 		toCenter = GameObject.Find("center").transform;
@@ -96,8 +96,7 @@ public class MotoBike_01 : MonoBehaviour {
 		
 		float xPos = (float)( Screen.width*0.5), width = Screen.width;
 		Vector3 v = text.transform.position;
-		float temp_position = (xPos / width);
-		v.x = temp_position;
+		v.x = xPos / width;
 		text.transform.position = v;
 		
 		timeText.fontSize = (int)(Screen.height * 0.1f);
@@ -172,7 +171,7 @@ public class MotoBike_01 : MonoBehaviour {
 				rigidbody.angularDrag = 0.0f; 
 				rigidbody.angularVelocity = Vector3.zero;
 				WheelR.motorTorque = 0;
-				rigidbody.centerOfMass = new Vector3(CoM.localPosition.x, CoM.localPosition.y, CoM.localPosition.z);
+				rigidbody.centerOfMass = CoM.localPosition;
 			}
 		}
 	}
@@ -204,23 +203,23 @@ public class MotoBike_01 : MonoBehaviour {
 			
 			lean  = 0; //progress of the lean tween 
 			speed= 4.0f; // rate of the lean tween
-			rigidbody.angularVelocity = rigidbody.angularVelocity*(float)0.5;
+			rigidbody.angularVelocity = rigidbody.angularVelocity*0.5f;
 			
 			
 			#region input setup to control mesh rotation
-			Vector3 yesyes = new Vector3(); //this declaration is to prevent object null warning
+			Vector3 turn = new Vector3(); //this declaration is to prevent object null warning
 			#region bike control with keyboard input & multitouch
 			if (Input.GetAxis("Horizontal") < -0.015f || Input.acceleration.x < -0.015f) //mesh will turn and look left untill the flick goes zero. 
 					
 			{ 
-				yesyes = new Vector3( 0, transform.rotation.eulerAngles.y + 10 * SteerInput, 0-SteerInput*30);
-				toLeft.rotation =  Quaternion.Euler( yesyes );
+				turn = new Vector3( 0, transform.rotation.eulerAngles.y + 10 * SteerInput, 0-SteerInput*30);
+				toLeft.rotation =  Quaternion.Euler( turn );
 				destination = toLeft.rotation;
 			}
 			else if (Input.GetAxis("Horizontal") > 0.015f || Input.acceleration.x > 0.015f)
 			{//to turn right
-				yesyes = new Vector3( 0, transform.rotation.eulerAngles.y + 10 * SteerInput, 0-SteerInput*30);
-				toRight.rotation =  Quaternion.Euler( yesyes );
+				turn = new Vector3( 0, transform.rotation.eulerAngles.y + 10 * SteerInput, 0-SteerInput*30);
+				toRight.rotation =  Quaternion.Euler( turn );
 				destination = toRight.rotation;
 			}
 			else { //head back to center
@@ -372,10 +371,9 @@ public class MotoBike_01 : MonoBehaviour {
 					timeText.text = string.Format("{0}:{1}:{2}", min, sec, ms);	
 					timeStr = string.Format("{0}:{1}:{2}", min, sec, ms);    
 					//now aligning at center
-					float xPos = (float)(Screen.width*0.5 - (float)timeText.GetScreenRect().width*0.5), width = Screen.width;
+					float xPos = (float)(Screen.width*0.5 - timeText.GetScreenRect().width*0.5), width = Screen.width;
 					Vector3 v = timeText.transform.position;
-					float temp_position = (xPos / width);
-					v.x = temp_position;
+					v.x = xPos / width;
 					timeText.transform.position = v;
 				}else {
 					CoinAct.race_mode = "GameOver";
@@ -478,13 +476,12 @@ public class MotoBike_01 : MonoBehaviour {
 	public virtual  void StartGame () {//for starting game with 4 seconds delay
 		
 		if(Time.time - time<4){// instead of race_mode I introduced start variable.now game will start by counting down with a longer delay (4s)
-			text.text = ("" + (0 + (int)(Time.time - time )));
+			text.text = "" + (int)(Time.time - time);
 			
 			//now we align the text at the center of the screen
-			float xPos = (float)(Screen.width*0.5 - (float)text.GetScreenRect().width*0.5), width = Screen.width;
+			float xPos = (float)(Screen.width*0.5 - text.GetScreenRect().width*0.5), width = Screen.width;
 			Vector3 v = text.transform.position;
-			float temp_position = (xPos / width);
-			v.x = temp_position;
+			v.x = xPos / width;
 			text.transform.position = v;
 			
 		} else if(Time.time - time >= 4f){
@@ -493,10 +490,9 @@ public class MotoBike_01 : MonoBehaviour {
 			text.text = "Go!";
 			//again aligning at the center
 			
-			float xPos = (float)(Screen.width*0.5 - (float)text.GetScreenRect().width*0.5), width = Screen.width;
+			float xPos = (float)(Screen.width*0.5 - text.GetScreenRect().width*0.5), width = Screen.width;
 			Vector3 v = text.transform.position;
-			float temp_position = (xPos / width);
-			v.x = temp_position;
+			v.x = xPos / width;
 			text.transform.position = v;
 			//start our race
 			start = true;
