@@ -54,7 +54,7 @@ public class BikePlay1 : MonoBehaviour {
 	{
 		// Copies CoM's local position as the rigidbody's centre of mass; the collision handler
 		// restores the same value after hitting "Mesh".
-		rigidbody.centerOfMass = new Vector3(CoM.localPosition.x,CoM.localPosition.y,CoM.localPosition.z);
+		rigidbody.centerOfMass = CoM.localPosition;
 		rigidbody.interpolation = RigidbodyInterpolation.Interpolate;
 		toCenter = GameObject.Find("center").transform;
 		toLeft = GameObject.Find("left").transform;
@@ -67,10 +67,10 @@ public class BikePlay1 : MonoBehaviour {
 
 	public void Awake()
 	{
-		int wo = PlayerPrefs.GetInt("World");
+		int world = PlayerPrefs.GetInt("World");
 		// Difficulty 1 or 2 narrows the corner-braking threshold; any other value, including
 		// knockout, uses the widest one.
-		level = PlayerPrefs.GetInt("Level"+wo+"Selected");
+		level = PlayerPrefs.GetInt("Level"+world+"Selected");
 		if(PlayerPrefs.GetInt("Knockout") == 1)
 		{
 			level = 3;
@@ -158,7 +158,7 @@ public class BikePlay1 : MonoBehaviour {
 				rigidbody.angularDrag = 0f;
 				rigidbody.angularVelocity = Vector3.zero;
 				WheelR.motorTorque = 0f; 
-				rigidbody.centerOfMass = new Vector3(CoM.localPosition.x,CoM.localPosition.y,CoM.localPosition.z);
+				rigidbody.centerOfMass = CoM.localPosition;
        		}
 		}
 	}
@@ -180,22 +180,22 @@ public class BikePlay1 : MonoBehaviour {
 		// Halving angular velocity every frame damps spin so the scripted lean below controls the
 		// roll.
 		rigidbody.angularVelocity = rigidbody.angularVelocity * 0.5f;
-	    Vector3 v = new Vector3();	
+	    Vector3 turn = new Vector3();	
 		if(SteerInput < -0.005f || Input.GetAxis("Horizontal") < -0.0015f)
 		{
-			// Yaw adds up to 15 degrees and roll up to 50 degrees opposite to the steer sign; e.g.
-			// SteerInput -0.5 gives +7.5 yaw offset... wait, -7.5 yaw and +25 roll.
-			v = new Vector3(0, transform.rotation.eulerAngles.y+15*SteerInput, 0-SteerInput*50); 
-		toLeft.rotation = Quaternion.Euler (v);
+			// Yaw turns up to 15 degrees with the steer sign and roll up to 50 degrees against it;
+			// e.g. SteerInput -0.5 gives -7.5 yaw and +25 roll.
+			turn = new Vector3(0, transform.rotation.eulerAngles.y+15*SteerInput, 0-SteerInput*50); 
+		toLeft.rotation = Quaternion.Euler (turn);
 		destination = toLeft.rotation;
 		
 		}
 		
 		else if(SteerInput > 0.005f || Input.GetAxis("Horizontal") > 0.0015f)
 		{
-			v = new Vector3(0, transform.rotation.eulerAngles.y+15*SteerInput, 0-SteerInput*50);
+			turn = new Vector3(0, transform.rotation.eulerAngles.y+15*SteerInput, 0-SteerInput*50);
 			
-		toRight.rotation = Quaternion.Euler (v);
+		toRight.rotation = Quaternion.Euler (turn);
 		destination = toRight.rotation;
 		}
 		
@@ -305,18 +305,18 @@ public class BikePlay1 : MonoBehaviour {
  
 	public void GetWaypoints()
 	{		
-		Component[] r = waypointContainer.GetComponentsInChildren(typeof(Transform));
+		Component[] children = waypointContainer.GetComponentsInChildren(typeof(Transform));
 		// Children include the container itself, which is skipped, so the array holds one fewer
 		// than found.
-		waypoints = new Transform[r.Length-1];
-		int e = 0;
-		pointNo = r.Length -1;
-		foreach (Transform t in r)
+		waypoints = new Transform[children.Length-1];
+		int count = 0;
+		pointNo = children.Length -1;
+		foreach (Transform t in children)
 		{
 			if(t != waypointContainer.transform)
 			{
-				waypoints[e] = t;
-				e++;
+				waypoints[count] = t;
+				count++;
 			}
 		}		
 	} 

@@ -50,7 +50,7 @@ public class BikePlay2 : MonoBehaviour {
 	
 	public void Start()
 	{
-		rigidbody.centerOfMass = new Vector3(CoM.localPosition.x,CoM.localPosition.y,CoM.localPosition.z);
+		rigidbody.centerOfMass = CoM.localPosition;
 		rigidbody.interpolation = RigidbodyInterpolation.Interpolate;
 		toCenter = GameObject.Find("center").transform;
 		toLeft = GameObject.Find("left").transform;
@@ -65,8 +65,8 @@ public class BikePlay2 : MonoBehaviour {
 	
 	public void Awake()
 	{
-		int wo = PlayerPrefs.GetInt("World");
-		level = PlayerPrefs.GetInt("Level"+wo+"Selected");
+		int world = PlayerPrefs.GetInt("World");
+		level = PlayerPrefs.GetInt("Level"+world+"Selected");
 		if(PlayerPrefs.GetInt("Knockout") == 1)
 		{
 			level = 3;
@@ -152,7 +152,7 @@ public class BikePlay2 : MonoBehaviour {
 				rigidbody.angularDrag = 0f;
 				rigidbody.angularVelocity = Vector3.zero;
 				WheelR.motorTorque = 0f; 
-				rigidbody.centerOfMass = new Vector3(CoM.localPosition.x,CoM.localPosition.y,CoM.localPosition.z);
+				rigidbody.centerOfMass = CoM.localPosition;
        		}
 		}
 	}
@@ -173,20 +173,20 @@ public class BikePlay2 : MonoBehaviour {
 		
 		// Damping spin to half per frame keeps the physics from fighting the Slerp lean.
 		rigidbody.angularVelocity = rigidbody.angularVelocity * 0.5f;
-	    Vector3 v = new Vector3();	
+	    Vector3 turn = new Vector3();	
 		if(SteerInput < -0.005f || Input.GetAxis("Horizontal") < -0.0015f)
 		{
-			v = new Vector3(0, transform.rotation.eulerAngles.y+15*SteerInput, 0-SteerInput*50); 
-		toLeft.rotation = Quaternion.Euler (v);
+			turn = new Vector3(0, transform.rotation.eulerAngles.y+15*SteerInput, 0-SteerInput*50); 
+		toLeft.rotation = Quaternion.Euler (turn);
 		destination = toLeft.rotation;
 		
 		}
 		
 		else if(SteerInput > 0.005f || Input.GetAxis("Horizontal") > 0.0015f)
 		{
-			v = new Vector3(0, transform.rotation.eulerAngles.y+15*SteerInput, 0-SteerInput*50);
+			turn = new Vector3(0, transform.rotation.eulerAngles.y+15*SteerInput, 0-SteerInput*50);
 			
-		toRight.rotation = Quaternion.Euler (v);
+		toRight.rotation = Quaternion.Euler (turn);
 		destination = toRight.rotation;
 		}
 		
@@ -291,17 +291,17 @@ public class BikePlay2 : MonoBehaviour {
 	
 	public void GetWaypoints()
 	{		
-		Component[] r = waypointContainer.GetComponentsInChildren(typeof(Transform));
+		Component[] children = waypointContainer.GetComponentsInChildren(typeof(Transform));
 		// The container's own Transform is returned too and excluded, hence Length-1.
-		waypoints = new Transform[r.Length-1];
-		int e = 0;
-		pointNo = r.Length -1;
-		foreach (Transform t in r)
+		waypoints = new Transform[children.Length-1];
+		int count = 0;
+		pointNo = children.Length -1;
+		foreach (Transform t in children)
 		{
 			if(t != waypointContainer.transform)
 			{
-				waypoints[e] = t;
-				e++;
+				waypoints[count] = t;
+				count++;
 			}
 		}		
 	} 
