@@ -16,9 +16,8 @@ public class Player : MonoBehaviour {
 	private float EngineRPM = 0;
 	
 	public virtual void  Start (){
-		int ZeroOfGravity = 0;
 		Vector3 centerOfMass = rigidbody.centerOfMass;
-		centerOfMass.y  =  ZeroOfGravity;
+		centerOfMass.y  =  0;
 		rigidbody.centerOfMass = centerOfMass;
 	}
 	
@@ -34,10 +33,10 @@ public class Player : MonoBehaviour {
 		
 		
 		float rota = transform.rotation.eulerAngles.z;
-		float he =  Mathf.LerpAngle(rota, -FrontWheel.steerAngle*2, 5*Time.deltaTime);
+		float lean =  Mathf.LerpAngle(rota, -FrontWheel.steerAngle*2, 5*Time.deltaTime);
 		Quaternion q = transform.rotation;
 		Vector3 euler = q.eulerAngles;
-		euler.z  = he;
+		euler.z  = lean;
 		q.eulerAngles = euler;
 		transform.rotation = q;
 		
